@@ -19,7 +19,7 @@ namespace Valrito.ToachMove
         [Tooltip("Dimension of game area")]
         public DimAsGameArea GameAreaDim;
         [Tooltip("Slots for each side of the game area. On Y axis, they're always three")]
-        public Vector2Int GameAreaSlots;
+        public Vector3Int GameAreaSlots;
         [Tooltip("Portal to show before generating an object")]
         public GameObject Portal;
         [Tooltip("If the W component of this element is different than 0, then the manager will spawn bonuses all in the position indicated by X,Y,Z components. Useful in debugging situations")]

@@ -19,7 +19,7 @@ namespace Valrito.ToachMove
         [Tooltip("Dimension of game area")]
         public DimAsGameArea GameAreaDim;
         [Tooltip("Slots for each side of the game area. On Y axis, they're always three")]
-        public Vector2Int GameAreaSlots;
+        public Vector3Int GameAreaSlots;
         [Tooltip("Portal to show before generating an object. Number of portals should be equal to 3or to 0. If it is 0, the game will assume enemies will not generate by portals but by another place and will arrive inside the game area showing a trail")]
         public GameObject[] Portals;
         [Tooltip("Material of certain parts of the enemies, corresponding to the height at which enemy gets generated. Must be 4, with first one regarding low-generated enemies. Fourth one actually is material for dying enemies")]
