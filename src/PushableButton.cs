@@ -24,8 +24,8 @@ namespace Valrito.ToachMove
 
         protected override bool IsFiringInput(bool isLooked)
         {
-            // Base result is discarded; only a fast, sustained hand push fires this button.
-            base.IsFiringInput(isLooked);
+            // Gaze fires it as any gaze button.
+            if (base.IsFiringInput(isLooked)) { return true; }
 
             // If the button is pushed fast enough and long enough
             if (m_lastSpeed > TouchActivationSpeed && m_currentTriggeringTime > TouchActivationTime)
