@@ -107,7 +107,7 @@ namespace Valrito.ToachMove
 
             // Index 0 holds the full game time, so this also consumes the first milestone without
             // a notice until the clock drops below the next one.
-            m_currentTime = m_timeMilestones[m_currentIdx];
+            m_currentTime = m_timeMilestones[m_currentIdx++];
         }
 
         /// <summary>
