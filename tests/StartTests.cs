@@ -24,7 +24,8 @@ namespace Valrito.ToachMove.Tests
             Assert.Equal(final.Groups[2].Value, final.Groups[1].Value);
             Assert.NotEqual("0", final.Groups[1].Value);
             string scoreList = text.Substring(text.IndexOf("Score list:"));
-            Assert.Contains("\nAnn " + final.Groups[1].Value, scoreList.Replace("\r", ""));
+            // Kills during the end panel's fade count for the list, not for the panel.
+            Assert.Contains("\nAnn " + UnityEngine.Object.FindObjectOfType<GameManager>().Score, scoreList.Replace("\r", ""));
         }
 
         public void Dispose()
