@@ -141,6 +141,8 @@ namespace Valrito.ToachMove.Tests
         {
             Ready();
             Game.StartGame();
+            // No other bonus spawns to meet the grown player.
+            Game.Bonuses.gameObject.SetActive(false);
             SimpleEnemy bonus = Object.Instantiate(Game.Bonuses.SpawnableBonuses[type].Enemy[1]);
             bonus.transform.position = new Vector3(1.5f, 1, 1.5f);
             Engine.Step(Body.FrameTime);
