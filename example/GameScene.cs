@@ -1,6 +1,7 @@
 // The host's part: builds in code what the engine's scene file holds, as the engine would load it.
 // Art is blank: plain objects with colliders where the game needs them.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -171,14 +172,10 @@ namespace Valrito.ToachMove.Example
             MakeButton<GazeButton>(options, "Options").OnActivated.AddListener(menu.OnOptionsButtonClicked);
 
             GameObject panel = Make("OptionsPanel", menu.transform, false);
-            MakeInput<GazeTextBox>(panel, "NameBox", -1.2f).DefaultText = "Player";
-            MakeInput<GazeTextBox>(panel, "GameTimeBox", -0.6f).DefaultText = "120";
-            MakeInput<GazeInteractibleInputElement>(panel, "Male", 0.3f).IsActive = true;
-            MakeInput<GazeInteractibleInputElement>(panel, "Female", 0.9f);
-            GetInput(panel, "NameBox").OnValueChanged.AddListener(menu.OnUserNameChanged);
-            GetInput(panel, "GameTimeBox").OnValueChanged.AddListener(menu.OnGameTimeChanged);
-            GetInput(panel, "Male").OnValueChanged.AddListener(menu.OnMalePlayerSexChanged);
-            GetInput(panel, "Female").OnValueChanged.AddListener(menu.OnFemalePlayerSexChanged);
+            MakeInput<GazeTextBox>(panel, "NameBox", -1.2f, menu.OnUserNameChanged).DefaultText = "Player";
+            MakeInput<GazeTextBox>(panel, "GameTimeBox", -0.6f, menu.OnGameTimeChanged).DefaultText = "120";
+            MakeInput<GazeInteractibleInputElement>(panel, "Male", 0.3f, menu.OnMalePlayerSexChanged).IsActive = true;
+            MakeInput<GazeInteractibleInputElement>(panel, "Female", 0.9f, menu.OnFemalePlayerSexChanged);
             GameObject clear = Make("ClearScoresButton", panel.transform);
             clear.AddComponent<GazeGrowingAnimation>();
             MakeButton<GazeButton>(clear, "Clear scores", 0.4f).OnActivated.AddListener(menu.OnClearScoresButtonClicked);
@@ -208,23 +205,17 @@ namespace Valrito.ToachMove.Example
         }
 
         /// <summary>
-        /// An input element of the options panel, on the side wall at eye height.
+        /// An input element of the options panel, on the side wall at eye height, wired to its handler.
         /// </summary>
-        static T MakeInput<T>(GameObject panel, string name, float z) where T : GazeInteractibleInputElement
+        static T MakeInput<T>(GameObject panel, string name, float z, UnityAction<GazeInteractibleInputElement> onValueChanged) where T : GazeInteractibleInputElement
         {
             GameObject input = Make(name, panel.transform);
             input.transform.localPosition = new Vector3(0, Body.HeadHeight - 1.25f, z);
             input.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.4f, 0.4f);
             Make("Text", input.transform).AddComponent<TextMesh>();
-            return input.AddComponent<T>();
-        }
-
-        static GazeInteractibleInputElement GetInput(GameObject panel, string name)
-        {
-            foreach (Transform child in panel.transform)
-                if (child.name == name)
-                    return child.GetComponent<GazeInteractibleInputElement>();
-            return null;
+            var element = input.AddComponent<T>();
+            element.OnValueChanged.AddListener(onValueChanged);
+            return element;
         }
 
         /// <summary>
