@@ -42,6 +42,8 @@ namespace Valrito.ToachMove
         private SimpleEnemyDimStatus[] m_toSpawnEnemiesDims;
         private int m_spawnedEnemiesCount;
         private Vector2 m_originalSpawnTime;
+        // number of rages still running; the last one to end restores SpawnTime
+        private int m_activeRages;
 
         private void Awake()
         {
@@ -65,6 +67,7 @@ namespace Valrito.ToachMove
             // restores SpawnTime, hence the explicit restore.
             StopAllCoroutines();
             SpawnTime = m_originalSpawnTime;
+            m_activeRages = 0;
 
             foreach (Transform child in transform)
             {
@@ -237,10 +240,12 @@ namespace Valrito.ToachMove
         {
             // The batch interval drops to 0.25 to 0.65 seconds. The dimension list keeps the
             // length it had at the start.
+            m_activeRages++;
             SpawnTime = new Vector2(0.25f, 0.65f);
             yield return new WaitForSeconds(time);
-            // Every rage restores the original interval when its own time ends.
-            SpawnTime = m_originalSpawnTime;
+            // Only the last rage to end restores the original interval.
+            if (--m_activeRages == 0)
+                SpawnTime = m_originalSpawnTime;
         }
         /// <summary>
         /// Activates for a limited amount of time an "enemy rage", that is a setting of minimal spawn time to a fixed value.

@@ -21,6 +21,7 @@ namespace Valrito.ToachMove
         private IroomPlayerController m_playerController;
         // states
         private bool m_wasVrReady;
+        private bool m_wasEverVrReady;
         // save y position of VR reference frame when scaled
         private float m_initialIRoomFrameRefY;
 
@@ -43,19 +44,20 @@ namespace Valrito.ToachMove
                     // Bloom was kept off on every frame before readiness and is turned on here
                     // once.
                     m_playerController.GetComponentInChildren<UnityStandardAssets.ImageEffects.Bloom>().enabled = true;
-                    PreparePlayerAvatars();
+                    if (!m_wasEverVrReady) PreparePlayerAvatars();
                     // Disabled and then enabled, so the enable always follows a disable, whatever
                     // state it was in before.
                     GameObject.FindObjectOfType<GazeInteractionManager>().Enabled = false;
                     GameObject.FindObjectOfType<GazeInteractionManager>().Enabled = true;
-                    // Saved once readiness is reached. Both scale methods place the VR reference
-                    // frame relative to this height.
-                    m_initialIRoomFrameRefY = m_playerController.transform.GetChild(0).position.y;
+                    // Saved the first time readiness is reached. Both scale methods place the VR
+                    // reference frame relative to this height.
+                    if (!m_wasEverVrReady) m_initialIRoomFrameRefY = m_playerController.transform.GetChild(0).position.y;
+                    m_wasEverVrReady = true;
                 }
 
                 // This is updated after the transition block, so that block runs only on a frame
-                // where readiness goes from false to true. Every such edge runs it again,
-                // including another call to PreparePlayerAvatars.
+                // where readiness goes from false to true. Every such edge runs it again, but the
+                // avatars are prepared and the height saved only on the first.
                 m_wasVrReady = m_playerController.IsVrReady;
 
                 // Display the avatar matching the player's sex
