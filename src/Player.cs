@@ -369,7 +369,7 @@ namespace Valrito.ToachMove
         private void SetNewGlobalScale(float scale)
         {
             float prevScale = this.transform.localScale.x;
-            var origY = m_playerController.CharController.transform.position;
+            var origPosition = m_playerController.CharController.transform.position;
 
             // This overload scales about this transform's pivot and does not move it.
             this.transform.localScale = scale * Vector3.one;
@@ -378,7 +378,7 @@ namespace Valrito.ToachMove
                 // Multiplying by prevScale over scale cancels the scale change on the controller
                 // height, as the other overload does with its ratio.
                 m_playerController.CharController.height *= prevScale / scale;
-                m_playerController.CharController.transform.position = origY;
+                m_playerController.CharController.transform.position = origPosition;
                 Transform VRRefFrameTransform = m_playerController.transform.GetChild(0);
                 VRRefFrameTransform.position = new Vector3(VRRefFrameTransform.position.x, m_initialIRoomFrameRefY + (1 - scale) * 0.15f, VRRefFrameTransform.position.z);
             }
@@ -392,8 +392,8 @@ namespace Valrito.ToachMove
         private void SetNewGlobalScale(float scale, Vector3 center)
         {
             float prevScale = this.transform.localScale.x;
-            var origY = m_playerController.CharController.transform.position;
-            var m_VRRefFrameRef = m_playerController.transform.GetChild(0);
+            var origPosition = m_playerController.CharController.transform.position;
+            Transform VRRefFrameTransform = m_playerController.transform.GetChild(0);
 
             this.transform.localScale = scale * Vector3.one;
 
@@ -412,10 +412,10 @@ namespace Valrito.ToachMove
                 // height of 2 at scale 1 becomes 1 at scale 2. The controller's world position is
                 // then put back where it was before scaling.
                 m_playerController.CharController.height /= ratio;
-                m_playerController.CharController.transform.position = origY;
+                m_playerController.CharController.transform.position = origPosition;
                 // The VR reference frame drops 0.15 per unit of growth and rises when shrinking.
                 // Scale 2 puts it 0.15 below the saved height, and scale 0.5 puts it 0.075 above.
-                m_VRRefFrameRef.position = new Vector3(m_VRRefFrameRef.position.x, m_initialIRoomFrameRefY + (1 - scale) * 0.15f, m_VRRefFrameRef.position.z);
+                VRRefFrameTransform.position = new Vector3(VRRefFrameTransform.position.x, m_initialIRoomFrameRefY + (1 - scale) * 0.15f, VRRefFrameTransform.position.z);
             }
         }
 
@@ -436,9 +436,9 @@ namespace Valrito.ToachMove
             // otherwise avatarer 1.
             BodyAvatarer activeAvatar = avatarers[0].transform.GetChild(0).gameObject.activeInHierarchy ? avatarers[0] : avatarers[1];
             flames[0].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.LeftFoot), false);
-            flames[1].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.RightFoot).transform, false);
-            flames[2].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.LeftHand).transform, false);
-            flames[3].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.RightHand).transform, false);
+            flames[1].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.RightFoot), false);
+            flames[2].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.LeftHand), false);
+            flames[3].transform.SetParent(activeAvatar.GetJointTransform(TrackingServiceBodyJointTypes.RightHand), false);
 
             yield return new WaitForSeconds(time);
 
