@@ -31,14 +31,14 @@ namespace Valrito.ToachMove
             {
                 // The source is on this object, so playback stops when the object is destroyed
                 // after ShowTime.
-                AudioSource auSo = gameObject.AddComponent<AudioSource>();
-                auSo.clip = DeathAudio;
-                auSo.playOnAwake = true;
-                auSo.loop = false;
-                auSo.Play();
+                AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+                audioSource.clip = DeathAudio;
+                audioSource.playOnAwake = true;
+                audioSource.loop = false;
+                audioSource.Play();
                 // Set after Play; a spatial blend of 1 makes the clip fully 3D, positioned at this
                 // object.
-                auSo.spatialBlend = 1;
+                audioSource.spatialBlend = 1;
             }
 
             //if an animation must be played, do it
