@@ -112,7 +112,7 @@ namespace Valrito.ToachMove
             do
             {
                 slotIndices = new int[] { m_rnd.Next(0, GameAreaSlots.x), heightCategory, m_rnd.Next(0, GameAreaSlots.z) };
-                //e.g. aka computation of new position
+                //computation of new position
                 pos = GameAreaDim.transform.position + (GameAreaDim.transform.rotation * new Vector3(
                     (slotIndices[0] + 0.5f) * GameAreaDim.transform.localScale.x / GameAreaSlots.x - (GameAreaDim.transform.localScale.x / 2),
                     SpawningHeightProp[slotIndices[1]] * m_playerHeight,

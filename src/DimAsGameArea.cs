@@ -49,7 +49,7 @@ namespace Valrito.ToachMove
             if (m_playerController.CalibrationData != null)
             {
                 var gameArea = TrackingServiceManagerBasic.Instance.TrackingServiceEnvironment.SceneDescriptor.GameArea;
-                Vector3 gameAreaScale = TrackingServiceManagerBasic.Instance.TrackingServiceEnvironment.SceneDescriptor.GameArea.Size.ToVector3();
+                Vector3 gameAreaScale = gameArea.Size.ToVector3();
                 gameAreaScale.Scale(ReScale);
                 transform.localScale = gameAreaScale;            
                 transform.rotation = m_playerController.MainAvatar.transform.parent.rotation;

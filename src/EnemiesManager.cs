@@ -96,7 +96,7 @@ namespace Valrito.ToachMove
                 // and 3 keep the enum default. The truncated shares together must not exceed the
                 // array length.
                 for (int k = 0; k < (int)(ToSpawnDimensionsPercent[i] * m_toSpawnEnemiesDims.Length); k++)
-                    m_toSpawnEnemiesDims[id++] = Valrito.ToachMove.SimpleEnemyDimStatusUtilities.ToDimStatus(i);
+                    m_toSpawnEnemiesDims[id++] = SimpleEnemyDimStatusUtilities.ToDimStatus(i);
             }
             // Shuffles the order. Once the list is used up, spawns cycle through it again in the
             // same order.
@@ -165,7 +165,7 @@ namespace Valrito.ToachMove
             do
             {
                 slotIndices = new int[] { m_rnd.Next(0, GameAreaSlots.x), heightCategory, m_rnd.Next(0, GameAreaSlots.z) };
-                //e.g. aka computation of new position
+                //computation of new position
                 pos = GameAreaDim.transform.position + (GameAreaDim.transform.rotation * new Vector3(
                     (slotIndices[0] + 0.5f) * GameAreaDim.transform.localScale.x / GameAreaSlots.x - (GameAreaDim.transform.localScale.x / 2),
                     SpawningHeightProp[slotIndices[1]] * m_playerHeight,

@@ -195,13 +195,13 @@ namespace Valrito.ToachMove
         string GetHumanReadableTimeMinutes (int onlyMinutesTime)
         {
             if (onlyMinutesTime == 1) { return "1 Minute"; }
-            else                      { return String.Format("{0} Minutes", onlyMinutesTime.ToString()); }
+            else                      { return String.Format("{0} Minutes", onlyMinutesTime); }
         }
 
         string GetHumanReadableTimeSeconds (int onlySecondsTime)
         {
             if (onlySecondsTime == 1) { return "1 Second"; }
-            else                      { return String.Format("{0} Seconds", onlySecondsTime.ToString()); }
+            else                      { return String.Format("{0} Seconds", onlySecondsTime); }
         }
 
         /// <summary>
